@@ -1,0 +1,53 @@
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Media;
+using UmengSDK;
+using Dratevia.Beauty.Util;
+
+namespace Dratevia.Beauty.Beauty.Controls
+{
+    public class AdGridNotify
+    {
+        #region Tag
+        public static readonly DependencyProperty TagProperty =
+            DependencyProperty.RegisterAttached(
+                "Tag", typeof(object),
+                typeof(AdGridNotify),
+                new PropertyMetadata(null, OnTagWithTagChanged));
+
+        public static object GetTag(DependencyObject obj)
+        {
+            return obj.GetValue(TagProperty);
+        }
+
+        public static void SetTag(DependencyObject obj, object value)
+        {
+            obj.SetValue(TagProperty, value);
+        }
+        /// <summary>
+        /// Runs when the Tag value changes, so each change to another non-null value adds one more
+        /// mask and banner.
+        /// </summary>
+        private static void OnTagWithTagChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            // Any failure, such as a missing "BaseSolidColorBrush" resource, is swallowed and
+            // leaves the grid without an overlay.
+            try
+            {
+                // Only a Grid host with a non-null tag is changed; clearing the tag removes
+                // nothing that was added before.
+                if (e.NewValue != null && sender is Grid)
+                {
+                    var baseGrid = sender as Grid;
+                    // The mask is added first so it sits under the banner and dims the grid's
+                    // content behind it.
+                    var mask= new Grid { Background = (SolidColorBrush)Application.Current.Resources["BaseSolidColorBrush"], Opacity=0.7};
+                    baseGrid.Children.Add(mask);
+                    baseGrid.Children.Add(CommonRing.GetAdControl());
+                }
+            }
+            catch { }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,396 @@
+using Caliburn.Micro;
+using System;
+using System.Linq;
+using Dratevia.Beauty.Domain;
+using Dratevia.Beauty.Sercies;
+using Windows.UI.Popups;
+
+namespace Dratevia.Beauty.ViewModels
+{
+    /// <summary>
+    /// Three tabs share one loading flag, but each tab keeps its own list, page counter and
+    /// finished flag.
+    /// </summary>
+    public class VideosViewModel : ViewAware
+    {
+        private readonly INavigationService _navigationService;
+        private readonly IDataService _dataService;
+        /// <summary>
+        /// Page counter for the featured (Elite) tab; hot and new have _hotpage and _newpage.
+        /// </summary>
+        private int _page = 1;
+
+        private bool _isLoading;
+        private string _title;
+        private ClassificationVideosSubType _subType = ClassificationVideosSubType.Elite;
+        private bool _isEliteChecked = true;
+        private int _selectedIndex;
+        private int _newpage = 1;
+        private bool _isNewChecked;
+        private bool _isHotChecked;
+        private int _hotpage = 1;
+        private BindableCollection<VideoInfo> _elites;
+        private BindableCollection<VideoInfo> _hots;
+        private BindableCollection<VideoInfo> _news;
+        /// <summary>
+        /// The Loaded flags become true once a tab gets a short or null page; the loaders here
+        /// never read them, so they only reach the view.
+        /// </summary>
+        private bool _eliteLoaded;
+        private bool _newLoaded;
+        private bool _hotLoaded;
+
+        public BindableCollection<VideoInfo> Elites
+        {
+            get { return _elites; }
+            set
+            {
+                if (Equals(value, _elites)) return;
+                _elites = value;
+                NotifyOfPropertyChange(() => Elites);
+            }
+        }
+
+        public BindableCollection<VideoInfo> Hots
+        {
+            get { return _hots; }
+            set
+            {
+                if (Equals(value, _hots)) return;
+                _hots = value;
+                NotifyOfPropertyChange(() => Hots);
+            }
+        }
+
+        public BindableCollection<VideoInfo> News
+        {
+            get { return _news; }
+            set
+            {
+                if (Equals(value, _news)) return;
+                _news = value;
+                NotifyOfPropertyChange(() => News);
+            }
+        }
+
+        public bool EliteLoaded
+        {
+            get { return _eliteLoaded; }
+            set
+            {
+                if (value.Equals(_eliteLoaded)) return;
+                _eliteLoaded = value;
+                NotifyOfPropertyChange(() => EliteLoaded);
+            }
+        }
+
+        public bool NewLoaded
+        {
+            get { return _newLoaded; }
+            set
+            {
+                if (value.Equals(_newLoaded)) return;
+                _newLoaded = value;
+                NotifyOfPropertyChange(() => NewLoaded);
+            }
+        }
+
+        public bool HotLoaded
+        {
+            get { return _hotLoaded; }
+            set
+            {
+                if (value.Equals(_hotLoaded)) return;
+                _hotLoaded = value;
+                NotifyOfPropertyChange(() => HotLoaded);
+            }
+        }
+
+        public ClassificationVideosSubType SubType
+        {
+            get { return _subType; }
+            set
+            {
+                if (value == _subType) return;
+                _subType = value;
+                NotifyOfPropertyChange(() => SubType);
+            }
+        }
+
+        public string Id { get; set; }
+        
+        public bool IsEliteChecked
+        {
+            get { return _isEliteChecked; }
+            set
+            {
+                if (value.Equals(_isEliteChecked)) return;
+                _isEliteChecked = value;
+                NotifyOfPropertyChange(() => IsEliteChecked);
+            }
+        }
+
+        public bool IsNewChecked
+        {
+            get { return _isNewChecked; }
+            set
+            {
+                if (value.Equals(_isNewChecked)) return;
+                _isNewChecked = value;
+                NotifyOfPropertyChange(() => IsNewChecked);
+            }
+        }
+
+        public bool IsHotChecked
+        {
+            get { return _isHotChecked; }
+            set
+            {
+                if (value.Equals(_isHotChecked)) return;
+                _isHotChecked = value;
+                NotifyOfPropertyChange(() => IsHotChecked);
+            }
+        }
+
+        public bool IsLoading
+        {
+            get { return _isLoading; }
+            set
+            {
+                if (value.Equals(_isLoading)) return;
+                _isLoading = value;
+                NotifyOfPropertyChange(() => IsLoading);
+            }
+        }
+
+        /// <summary>
+        /// 选中的Index
+        /// 0: IsEliteChecked
+        /// 1：IsHotChecked
+        /// 2：IsNewChecked
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return _selectedIndex; }
+            set
+            {
+                if (value == _selectedIndex) return;
+                _selectedIndex = value;
+                NotifyOfPropertyChange(() => SelectedIndex);
+                SelectedIndexChanged();
+            }
+        }
+
+        private void SelectedIndexChanged()
+        {
+
+            // Clears the flag so a request still running for the previous tab does not block the
+            // first load of the new one. That earlier request still finishes and adds to its own
+            // list.
+            IsLoading = false;
+            switch (SelectedIndex)
+            {
+                case 0:
+                    IsEliteChecked = true;
+                    // Loads only when the tab is empty; later pages come through LoadMore.
+                    if (Elites.Count <= 0)
+                    {
+                        GetElites();
+                    }
+
+                    break;
+                case 1:
+                    IsHotChecked = true;
+                    if (Hots.Count <= 0)
+                    {
+                        GetHots();
+                    }
+
+                    break;
+                case 2:
+                    IsNewChecked = true;
+                    if (News.Count <= 0)
+                    {
+                        GetNews();
+                    }
+
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        private async void GetNews()
+        {
+            if (this.IsLoading) return;
+
+            this.IsLoading = true;
+
+            // The new tab requests the All subtype with its own page counter.
+            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.All, _newpage, 16);
+
+            if (newrlds != null)
+            {
+                foreach (var video in newrlds)
+                {
+                    News.Add(video);
+                }
+
+                // Same paging rule as the other tabs: 16 results advance the page, fewer mark the
+                // tab as finished. Example: results of 16, 16, then 5 request pages 1, 2 and 3,
+                // then set NewLoaded.
+                if (newrlds.Count() >= 16)
+                {
+                    _newpage++;
+                }
+                else
+                {
+                    NewLoaded = true;
+                }
+            }
+            else
+            {
+                NewLoaded = true;
+            }
+
+            // Reached only when the await does not throw; an exception would leave IsLoading true
+            // and block every tab until a tab switch clears it.
+            this.IsLoading = false;
+        }
+
+        private async void GetHots()
+        {
+
+            if (this.IsLoading) return;
+
+            this.IsLoading = true;
+
+            // Hot tab: same flow as GetNews, using the Hot subtype and _hotpage.
+            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Hot, _hotpage, 16);
+
+            if (newrlds != null)
+            {
+                foreach (var video in newrlds)
+                {
+                    Hots.Add(video);
+                }
+
+                if (newrlds.Count() >= 16)
+                {
+                    _hotpage++;
+                }
+                else
+                {
+                    HotLoaded = true;
+                }
+            }
+            else
+            {
+                HotLoaded = true;
+            }
+
+            this.IsLoading = false;
+        }
+
+        private async void GetElites()
+        {
+            if (this.IsLoading) return;
+
+            this.IsLoading = true;
+
+            // Featured tab: same flow, using the Elite subtype and _page.
+            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Elite, _page, 16);
+
+            if (newrlds != null)
+            {
+                foreach (var video in newrlds)
+                {
+                    Elites.Add(video);
+                }
+
+                if (newrlds.Count() >= 16)
+                {
+                    _page++;
+                }
+                else
+                {
+                    EliteLoaded = true;
+                }
+            }
+            else
+            {
+                EliteLoaded = true;
+            }
+
+            this.IsLoading = false;
+        }
+
+        /// <summary>
+        /// Index 0 is featured, 1 hot, 2 new; this is the same mapping as SelectedIndex.
+        /// </summary>
+        public void OnChecked(int index)
+        {
+            SelectedIndex = index;
+        }
+
+        public string Title
+        {
+            get { return _title; }
+            set
+            {
+                if (value == _title) return;
+                _title = value;
+                NotifyOfPropertyChange(() => Title);
+            }
+        }
+
+
+        public VideosViewModel(INavigationService navigationService, IDataService dataService)
+        {
+            _navigationService = navigationService;
+            _dataService = dataService;
+            // The collections must exist before OnViewLoaded or SelectedIndexChanged adds to them
+            // or reads Count.
+            Elites = new BindableCollection<VideoInfo>();
+            Hots = new BindableCollection<VideoInfo>();
+            News = new BindableCollection<VideoInfo>();
+        }
+        protected override void OnViewReady(object view)
+        {
+
+        }
+
+        protected override void OnViewLoaded(object view)
+        {
+            // Loads the first featured page because SelectedIndex starts at 0, and setting it to 0
+            // again does not fire SelectedIndexChanged.
+            GetElites();
+        }
+
+        public void LoadMore()
+        {
+            // Fetches the next page for the current tab only; an out-of-range index does nothing.
+            switch (SelectedIndex)
+            {
+                case 0:
+                    GetElites();
+                    break;
+                case 1:
+                    GetHots();
+                    break;
+                case 2:
+                    GetNews();
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public void ItemSelected(VideoInfo video)
+        {
+            // Navigates to VideoViewModel with the chosen video, while the profile screen opens
+            // PlayerViewModel.
+            _navigationService.NavigateToViewModel<VideoViewModel>(video);
+        }
+    }
+}

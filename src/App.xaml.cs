@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices.WindowsRuntime;
 using Dratevia.Beauty.ViewModels;
 using Dratevia.Beauty.Views;
 using Dratevia.Beauty.Sercies;
 using UmengSDK;
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
-using Windows.UI.Core;
-using Windows.UI.Popups;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Navigation;
 using Caliburn.Micro;
@@ -19,7 +15,6 @@ using Dratevia.Beauty.Domain;
 using Microsoft.Advertising.Mobile.UI;
 using Windows.Globalization;
 using Windows.UI.ViewManagement;
-using Dratevia.Beauty.Util;
 
 namespace Dratevia.Beauty
 {

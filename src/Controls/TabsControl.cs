@@ -5,11 +5,8 @@ namespace Dratevia.Beauty.Controls
 	using System.Collections.Generic;
 	using System.Linq;
 	using Windows.UI.Xaml;
-	using Windows.UI.Xaml.Automation.Peers;
 	using Windows.UI.Xaml.Controls;
-	using Windows.UI.Xaml.Controls.Primitives;
 	using Windows.UI.Xaml.Media;
-	using Windows.UI.Xaml.Media.Animation;
 
 	/// <summary>
 	/// Represents a control that displays a list of TabItem.

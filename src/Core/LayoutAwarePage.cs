@@ -2,12 +2,9 @@ using System;
 using Dratevia.Beauty.Domain;
 using Windows.ApplicationModel;
 using Windows.Foundation;
-using Windows.UI.Text;
-using Windows.Storage.Streams;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
-using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.ViewManagement;
 
 namespace Dratevia.Beauty.Core

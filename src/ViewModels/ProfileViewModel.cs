@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Dratevia.Beauty.Domain;
 using Dratevia.Beauty.Models;
@@ -54,7 +55,7 @@ namespace Dratevia.Beauty.ViewModels
 
         private int _page = 1;
         public IncrementalSource<VideoInfo> Videos { get; set; }
-        protected override void OnActivate()
+        protected override async Task OnActivateAsync(CancellationToken cancellationToken)
         {
             // Parameter must be set before activation or this throws; the title is the user's name
             // plus a fixed suffix.

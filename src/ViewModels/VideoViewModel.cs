@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using Dratevia.Beauty.Domain;
@@ -166,7 +167,7 @@ namespace Dratevia.Beauty.ViewModels
             Videos = new BindableCollection<VideoInfo>();
         }
 
-        protected override void OnActivate()
+        protected override async Task OnActivateAsync(CancellationToken cancellationToken)
         {
             if (Parameter != null) Title = Parameter.Title;
         }

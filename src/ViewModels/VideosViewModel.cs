@@ -3,7 +3,6 @@ using System;
 using System.Linq;
 using Dratevia.Beauty.Domain;
 using Dratevia.Beauty.Sercies;
-using Windows.UI.Popups;
 
 namespace Dratevia.Beauty.ViewModels
 {

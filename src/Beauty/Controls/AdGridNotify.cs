@@ -2,7 +2,6 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
 using UmengSDK;
-using Dratevia.Beauty.Util;
 
 namespace Dratevia.Beauty.Beauty.Controls
 {

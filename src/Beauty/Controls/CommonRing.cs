@@ -3,7 +3,6 @@ using Windows.UI;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
-using Windows.UI.Xaml.Shapes;
 using Microsoft.Advertising.Mobile.UI;
 
 namespace Dratevia.Beauty.Beauty.Controls

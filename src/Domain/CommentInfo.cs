@@ -1,0 +1,6 @@
+namespace Dratevia.Beauty.Domain
+{
+    public class CommentInfo
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dratevia.Beauty.Domain
+{
+    public class RelatedInfo
+    {
+        public string ID { get; set; }
+    }
+}

@@ -33,11 +33,11 @@ namespace Windows.UI.Xaml.Markup
             {
                 var name = attribute.Name == X + "Name" ? "Name" : attribute.Name.LocalName;
                 if (name != "Name" && attribute.Name.Namespace != XNamespace.None || name.Contains('.') || attribute.Value.StartsWith("{")) continue;
-                var handled = type.GetEvent(name);
+                var eventInfo = type.GetEvent(name);
                 var property = type.GetProperty(name);
-                if (handled != null)
+                if (eventInfo != null)
                 {
-                    handled.AddEventHandler(target, Delegate.CreateDelegate(handled.EventHandlerType, component, attribute.Value));
+                    eventInfo.AddEventHandler(target, Delegate.CreateDelegate(eventInfo.EventHandlerType, component, attribute.Value));
                 }
                 else if (property != null && property.CanWrite)
                 {

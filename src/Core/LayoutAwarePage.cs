@@ -14,6 +14,11 @@ namespace Dratevia.Beauty.Core
         private Frame _frame;
         public bool ShowStatusBar { get; set; }
 
+        public LayoutAwarePage()
+        {
+            Loaded += LayoutAwarePage_Loaded;
+        }
+
         private void ResetPageCache()
         {
             var cacheSize = _frame.CacheSize;

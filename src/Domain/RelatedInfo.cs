@@ -3,5 +3,6 @@ namespace Dratevia.Beauty.Domain
     public class RelatedInfo
     {
         public string ID { get; set; }
+        public string Title { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Dratevia.Beauty.Domain
 {
     public class VideoInfo
@@ -5,5 +7,8 @@ namespace Dratevia.Beauty.Domain
         public string ID { get; set; }
         public string Title { get; set; }
         public UserInfo User { get; set; }
+        public string Play { get; set; }
+        public int Plays { get; set; }
+        public DateTime Date { get; set; }
     }
 }

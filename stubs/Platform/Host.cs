@@ -1,15 +1,22 @@
 // Stand-in for the phone that hosts the app, in a console: a 480x800 window, the app made and
 // launched, the page, its view model and any open dialog printed. Each line of standard input is the
 // user's part: 1 or 2 answers an open dialog with its primary or secondary button, `back` is the back
-// key, `click TEXT` clicks the button showing TEXT, `tap NAME` taps the named element, and
-// `ACTION ARGS` calls an action of the page's view model. When standard input closes, the app is
-// suspended and the host exits.
+// key, `click TEXT` clicks the button showing TEXT, `tap NAME` taps the named element, `state NAME
+// STATE` sets the named media element's state, `print PATH` prints a value of the view model, and
+// `ACTION ARGS` calls an action of the page's view model (or of a value on a PATH). An argument
+// LIST[I] is item I of the view model's LIST; an action's context is the element named. When
+// standard input closes, the app is suspended and the host exits.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Caliburn.Micro;
 using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Media;
 
 namespace Windows.UI.Xaml
 {
@@ -77,11 +84,28 @@ namespace Windows.UI.Xaml
             else if (line == "back") frame.GoBack();
             else if (words[0] == "click") page.Descendants().OfType<Button>().First(b => Equals(b.Content, rest)).RaiseClick();
             else if (words[0] == "tap") ((UIElement)page.FindName(rest)).RaiseTapped();
+            else if (words[0] == "state") ((MediaElement)page.FindName(words[1])).CurrentState = Enum.Parse<MediaElementState>(words[2]);
+            else if (words[0] == "print") Console.WriteLine("{0}: {1}", rest, Value(page.DataContext, rest.Split('.')));
             else
             {
-                var method = page.DataContext.GetType().GetMethod(words[0]);
-                method.Invoke(page.DataContext, method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType)).ToArray());
+                var path = words[0].Split('.');
+                var target = Value(page.DataContext, path.Take(path.Length - 1));
+                var method = target.GetType().GetMethod(path.Last());
+                method.Invoke(target, method.GetParameters().Select((p, i) => Argument(page, words[i + 1], p.ParameterType)).ToArray());
             }
+        }
+
+        private static object Value(object source, IEnumerable<string> path)
+        {
+            return path.Aggregate(source, (value, name) => value.GetType().GetProperty(name).GetValue(value));
+        }
+
+        private static object Argument(Page page, string word, Type type)
+        {
+            var item = Regex.Match(word, @"^(\w+)\[(\d+)\]$");
+            if (type == typeof(ActionExecutionContext)) return new ActionExecutionContext { Source = (FrameworkElement)page.FindName(word) };
+            if (item.Success) return ((IList)Value(page.DataContext, new[] { item.Groups[1].Value }))[int.Parse(item.Groups[2].Value)];
+            return Convert.ChangeType(word, type);
         }
     }
 }

@@ -1,0 +1,10 @@
+namespace Dratevia.Beauty.Views
+{
+    public sealed partial class VideosView
+    {
+        public VideosView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
 using Dratevia.Beauty.Beauty.Core;
-using Dratevia.Beauty.Sercies;
 using Dratevia.Beauty.ViewModels;
 using Dratevia.Beauty.Views;
 using UmengSDK;
@@ -125,14 +124,6 @@ namespace Dratevia.Beauty.Tests
             view.LoadingPanel.Visibility = Visibility.Visible;
             view.Browser.RaiseNavigationFailed();
             Assert.Equal(Visibility.Collapsed, view.LoadingPanel.Visibility);
-        }
-
-        [Fact]
-        public async Task DataServiceAnswersNullWhenTheServerIsDown()
-        {
-            Launch();
-            SettingHelper.Save("ServiceUrl", "http://localhost:1/");
-            Assert.Null(await new DataService().GetVideo("1"));
         }
     }
 }

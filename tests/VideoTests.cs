@@ -182,7 +182,7 @@ namespace Dratevia.Beauty.Tests
         public void BackReturnsToTheCachedPageAndEachPageSetsTheStatusBar()
         {
             var frame = LaunchWithServer();
-            var videos = OpenVideo(frame);
+            OpenVideo(frame);
             frame.GoBack();
             var videosView = Assert.IsType<VideosView>(frame.Content);
             ((VideosViewModel)videosView.DataContext).ItemSelected(((VideosViewModel)videosView.DataContext).Elites[1]);

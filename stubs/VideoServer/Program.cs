@@ -33,11 +33,11 @@ app.MapGet("/users/{id}/videos", (string id, int page, int size) =>
     FindUser(id) == null ? Results.NotFound() : Paged(Newest(v => v.User == id), page, size, Show));
 
 app.MapGet("/videos/{id}", (string id) =>
-    FindVideo(id) == null ? Results.NotFound() : Results.Ok(Show(FindVideo(id))));
+    FindVideo(id) is Video video ? Results.Ok(Show(video)) : Results.NotFound());
 
 // Related videos are the others of the video's classification, newest first.
 app.MapGet("/videos/{id}/related", (string id, int page, int size) =>
-    FindVideo(id) == null ? Results.NotFound() : Paged(Newest(v => v.Classification == FindVideo(id).Classification && v.Id != id), page, size, Show));
+    FindVideo(id) is Video video ? Paged(Newest(v => v.Classification == video.Classification && v.Id != id), page, size, Show) : Results.NotFound());
 
 app.MapGet("/videos/{id}/comments", (string id, int page, int size) =>
     FindVideo(id) == null ? Results.NotFound() : Paged(data.Comments.Where(c => c.Video == id), page, size, c => new { User = FindUser(c.User), c.Content }));

@@ -32,6 +32,9 @@ namespace Dratevia.Beauty.Tests
             tabs.SelectedIndex = 3;
             Assert.Equal(1, tabs.SelectedIndex);
             Assert.Equal(2, changes);
+            var empty = new TabsControl();
+            empty.SelectedIndex = 1;
+            Assert.Equal(0, empty.SelectedIndex);
         }
 
         [Fact]

@@ -80,10 +80,11 @@ namespace Dratevia.Beauty.Tests
             var frame = LaunchWithServer();
             var videos = OpenClassification(frame);
             Assert.Equal("美女", videos.Title);
-            Until(() => videos.Elites.Count == 16 && !videos.IsLoading);
+            videos.OnChecked(1);
+            videos.OnChecked(0);
+            Until(() => videos.Elites.Count == 16);
             Assert.False(videos.EliteLoaded);
-            videos.LoadMore();
-            Until(() => videos.EliteLoaded);
+            Until(() => { videos.LoadMore(); return videos.EliteLoaded; });
             Assert.Equal(18, videos.Elites.Count);
             videos.OnChecked(1);
             Until(() => videos.Hots.Count == 16 && !videos.IsLoading);
@@ -108,9 +109,9 @@ namespace Dratevia.Beauty.Tests
             var video = OpenVideo(frame);
             Assert.Equal("清晨的海边", video.Title);
             video.OnChecked(1);
-            Until(() => video.CommentInfos.Count == 16 && !video.IsLoading);
-            video.LoadMore();
-            Until(() => video.ReplyLoaded);
+            video.OnChecked(0);
+            video.OnChecked(1);
+            Until(() => { video.LoadMore(); return video.ReplyLoaded; });
             Assert.Equal(18, video.CommentInfos.Count);
             video.OnChecked(2);
             Until(() => video.RelatedInfos.Count == 16);
@@ -123,6 +124,7 @@ namespace Dratevia.Beauty.Tests
             Assert.Null(video.Parameter);
             Until(() => video.Parameter != null);
             Assert.Equal("18", video.Parameter.ID);
+            Assert.Equal(video.Parameter.Title, video.Title);
             Assert.Empty(video.CommentInfos);
             Assert.Empty(video.RelatedInfos);
             Assert.Equal(18, video.Videos.Count);

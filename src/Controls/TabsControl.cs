@@ -15,7 +15,8 @@ namespace Dratevia.Beauty.Controls
 	public class TabsControl : ItemsControl
 	{
 		/// <summary>
-		/// True only inside UpdateSelection; the finally block clears it even if a listener throws.
+		/// True inside UpdateSelection, where the finally block clears it even if a listener throws,
+		/// and while a bad index is written back.
 		/// </summary>
 		private bool _updatingSelection;
 
@@ -46,7 +47,7 @@ namespace Dratevia.Beauty.Controls
 
 		public TabsControl()
 		{
-			DefaultStyleKey = typeof(TabsItem);
+			DefaultStyleKey = typeof(TabsControl);
 		}
 
 		private void OnSelectedItemChanged(object oldValue, object newValue)
@@ -73,10 +74,11 @@ namespace Dratevia.Beauty.Controls
 		      }
 		      else
 		     {
-		        // An index outside the items is undone by writing the old value back. That write
-		        // re-enters this handler; with no items and a bad old index the handler goes on
-		        // writing it back.
+		        // An index outside the items is undone by writing the old value back. The flag keeps
+		        // that write from coming back here, where with no items it would be undone again.
+		        this._updatingSelection = true;
 		        this.SelectedIndex = oldIndex;
+		        this._updatingSelection = false;
 		      }
 		}
 
@@ -211,9 +213,9 @@ namespace Dratevia.Beauty.Controls
 			{
 				if (SelectedIndex == index)
 				{
-					// Unselecting the current tab passes index 0 with no item, so SelectedIndex
-					// becomes 0 while SelectedItem becomes null.
-					UpdateSelection(SelectedIndex, 0, SelectedItem, null);
+					// Unselecting the current tab passes a negative index, which falls back to the
+					// first tab.
+					UpdateSelection(SelectedIndex, -1, SelectedItem, null);
 				}
 			}
 		}

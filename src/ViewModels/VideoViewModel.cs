@@ -61,6 +61,8 @@ namespace Dratevia.Beauty.ViewModels
         }
 
         private bool _isLoading;
+        private bool _replyLoading;
+        private bool _userLoading;
         public bool IsLoading
         {
             get { return _isLoading; }
@@ -174,8 +176,9 @@ namespace Dratevia.Beauty.ViewModels
 
         private void SelectedIndexChanged()
         {
-            // Clears the busy flag so the new tab's first fetch isn't skipped while another tab's
-            // request is still pending. Both requests can then run at once.
+            // Clears the busy flag shown for the previous tab. Each tab keeps its own guard, so the
+            // new tab's first fetch isn't skipped while another tab's request is still pending, and
+            // a tab whose page is still pending does not fetch it again.
             IsLoading = false;
             switch (SelectedIndex)
             {
@@ -218,8 +221,8 @@ namespace Dratevia.Beauty.ViewModels
         {
             // Drops a LoadMore call that arrives while a fetch is running, so the same page is
             // never appended twice.
-            if (IsLoading) return;
-            IsLoading = true;
+            if (_userLoading) return;
+            IsLoading = _userLoading = true;
             var video = await _dataService.GetUserVideos(UserId, _userPage, 16);
             if (video != null)
             {
@@ -233,7 +236,7 @@ namespace Dratevia.Beauty.ViewModels
                 ProfileLoaded = true;
             }
 
-            IsLoading = false;
+            IsLoading = _userLoading = false;
         }
 
         /// <summary>
@@ -255,8 +258,8 @@ namespace Dratevia.Beauty.ViewModels
         /// </summary>
         private async void GetCommentInfos()
         {
-            if (IsLoading) return;
-            IsLoading = true;
+            if (_replyLoading) return;
+            IsLoading = _replyLoading = true;
             var comments = await _dataService.GetCommentInfos(Id, _replyPage, 16);
             if (comments != null)
             {
@@ -269,7 +272,7 @@ namespace Dratevia.Beauty.ViewModels
             {
                 ReplyLoaded = true;
             }
-            IsLoading = false;
+            IsLoading = _replyLoading = false;
         }
 
         protected override void OnViewLoaded(object view)
@@ -302,6 +305,7 @@ namespace Dratevia.Beauty.ViewModels
             var video = await _dataService.GetVideo(Id);
             // A null result leaves UserId as it was and Parameter null.
             if (video != null) UserId = video.User.ID;
+            if (video != null) Title = video.Title;
             // Comments and related videos belong to the old video, so they are cleared and comment
             // paging starts again from page 1. The uploader's list is kept because ItemSelected
             // picks from that same uploader's videos.

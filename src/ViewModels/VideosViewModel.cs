@@ -20,6 +20,9 @@ namespace Dratevia.Beauty.ViewModels
         private int _page = 1;
 
         private bool _isLoading;
+        private bool _eliteLoading;
+        private bool _hotLoading;
+        private bool _newLoading;
         private string _title;
         private ClassificationVideosSubType _subType = ClassificationVideosSubType.Elite;
         private bool _isEliteChecked = true;
@@ -183,9 +186,9 @@ namespace Dratevia.Beauty.ViewModels
         private void SelectedIndexChanged()
         {
 
-            // Clears the flag so a request still running for the previous tab does not block the
-            // first load of the new one. That earlier request still finishes and adds to its own
-            // list.
+            // Clears the busy flag shown for the previous tab. Each tab keeps its own guard, so a
+            // request still running for another tab does not block the first load of this one,
+            // and a tab whose page is still pending does not fetch it again.
             IsLoading = false;
             switch (SelectedIndex)
             {
@@ -221,9 +224,9 @@ namespace Dratevia.Beauty.ViewModels
 
         private async void GetNews()
         {
-            if (this.IsLoading) return;
+            if (_newLoading) return;
 
-            this.IsLoading = true;
+            this.IsLoading = _newLoading = true;
 
             // The new tab requests the All subtype with its own page counter.
             var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.All, _newpage, 16);
@@ -252,17 +255,17 @@ namespace Dratevia.Beauty.ViewModels
                 NewLoaded = true;
             }
 
-            // Reached only when the await does not throw; an exception would leave IsLoading true
-            // and block every tab until a tab switch clears it.
-            this.IsLoading = false;
+            // Reached only when the await does not throw; an exception would leave this tab's flag
+            // set and block its further pages.
+            this.IsLoading = _newLoading = false;
         }
 
         private async void GetHots()
         {
 
-            if (this.IsLoading) return;
+            if (_hotLoading) return;
 
-            this.IsLoading = true;
+            this.IsLoading = _hotLoading = true;
 
             // Hot tab: same flow as GetNews, using the Hot subtype and _hotpage.
             var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Hot, _hotpage, 16);
@@ -288,14 +291,14 @@ namespace Dratevia.Beauty.ViewModels
                 HotLoaded = true;
             }
 
-            this.IsLoading = false;
+            this.IsLoading = _hotLoading = false;
         }
 
         private async void GetElites()
         {
-            if (this.IsLoading) return;
+            if (_eliteLoading) return;
 
-            this.IsLoading = true;
+            this.IsLoading = _eliteLoading = true;
 
             // Featured tab: same flow, using the Elite subtype and _page.
             var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Elite, _page, 16);
@@ -321,7 +324,7 @@ namespace Dratevia.Beauty.ViewModels
                 EliteLoaded = true;
             }
 
-            this.IsLoading = false;
+            this.IsLoading = _eliteLoading = false;
         }
 
         /// <summary>

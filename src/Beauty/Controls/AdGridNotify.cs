@@ -24,8 +24,8 @@ namespace Dratevia.Beauty.Beauty.Controls
             obj.SetValue(TagProperty, value);
         }
         /// <summary>
-        /// Runs when the Tag value changes, so each change to another non-null value adds one more
-        /// mask and banner.
+        /// Runs when the Tag value changes; only a change from null adds a mask and banner, so a
+        /// rebound grid keeps the one it has.
         /// </summary>
         private static void OnTagWithTagChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -33,9 +33,9 @@ namespace Dratevia.Beauty.Beauty.Controls
             // leaves the grid without an overlay.
             try
             {
-                // Only a Grid host with a non-null tag is changed; clearing the tag removes
-                // nothing that was added before.
-                if (e.NewValue != null && sender is Grid)
+                // Only a Grid host given a tag where it had none is changed; clearing the tag
+                // removes nothing that was added before.
+                if (e.NewValue != null && e.OldValue == null && sender is Grid)
                 {
                     var baseGrid = sender as Grid;
                     // The mask is added first so it sits under the banner and dims the grid's

@@ -12,7 +12,7 @@ namespace Dratevia.Beauty.Beauty.Controls
             DependencyProperty.RegisterAttached(
                 "Tag", typeof(object),
                 typeof(AdGridNotify),
-                new PropertyMetadata(null, OnTagWithTagChanged));
+                new PropertyMetadata(null, OnTagChanged));
 
         public static object GetTag(DependencyObject obj)
         {
@@ -27,7 +27,7 @@ namespace Dratevia.Beauty.Beauty.Controls
         /// Runs when the Tag value changes; only a change from null adds a mask and banner, so a
         /// rebound grid keeps the one it has.
         /// </summary>
-        private static void OnTagWithTagChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        private static void OnTagChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             // Any failure, such as a missing "BaseSolidColorBrush" resource, is swallowed and
             // leaves the grid without an overlay.

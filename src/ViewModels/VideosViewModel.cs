@@ -7,17 +7,17 @@ using Dratevia.Beauty.Sercies;
 namespace Dratevia.Beauty.ViewModels
 {
     /// <summary>
-    /// Three tabs share one loading flag, but each tab keeps its own list, page counter and
-    /// finished flag.
+    /// Three tabs share the IsLoading flag that the view shows, but each tab keeps its own list,
+    /// page counter, busy guard and finished flag.
     /// </summary>
     public class VideosViewModel : ViewAware
     {
         private readonly INavigationService _navigationService;
         private readonly IDataService _dataService;
         /// <summary>
-        /// Page counter for the featured (Elite) tab; hot and new have _hotpage and _newpage.
+        /// Page counter for the featured (Elite) tab; hot and new have _hotPage and _newPage.
         /// </summary>
-        private int _page = 1;
+        private int _elitePage = 1;
 
         private bool _isLoading;
         private bool _eliteLoading;
@@ -27,10 +27,10 @@ namespace Dratevia.Beauty.ViewModels
         private ClassificationVideosSubType _subType = ClassificationVideosSubType.Elite;
         private bool _isEliteChecked = true;
         private int _selectedIndex;
-        private int _newpage = 1;
+        private int _newPage = 1;
         private bool _isNewChecked;
         private bool _isHotChecked;
-        private int _hotpage = 1;
+        private int _hotPage = 1;
         private BindableCollection<VideoInfo> _elites;
         private BindableCollection<VideoInfo> _hots;
         private BindableCollection<VideoInfo> _news;
@@ -229,11 +229,11 @@ namespace Dratevia.Beauty.ViewModels
             this.IsLoading = _newLoading = true;
 
             // The new tab requests the All subtype with its own page counter.
-            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.All, _newpage, 16);
+            var videos = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.All, _newPage, 16);
 
-            if (newrlds != null)
+            if (videos != null)
             {
-                foreach (var video in newrlds)
+                foreach (var video in videos)
                 {
                     News.Add(video);
                 }
@@ -241,9 +241,9 @@ namespace Dratevia.Beauty.ViewModels
                 // Same paging rule as the other tabs: 16 results advance the page, fewer mark the
                 // tab as finished. Example: results of 16, 16, then 5 request pages 1, 2 and 3,
                 // then set NewLoaded.
-                if (newrlds.Count() >= 16)
+                if (videos.Count() >= 16)
                 {
-                    _newpage++;
+                    _newPage++;
                 }
                 else
                 {
@@ -267,19 +267,19 @@ namespace Dratevia.Beauty.ViewModels
 
             this.IsLoading = _hotLoading = true;
 
-            // Hot tab: same flow as GetNews, using the Hot subtype and _hotpage.
-            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Hot, _hotpage, 16);
+            // Hot tab: same flow as GetNews, using the Hot subtype and _hotPage.
+            var videos = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Hot, _hotPage, 16);
 
-            if (newrlds != null)
+            if (videos != null)
             {
-                foreach (var video in newrlds)
+                foreach (var video in videos)
                 {
                     Hots.Add(video);
                 }
 
-                if (newrlds.Count() >= 16)
+                if (videos.Count() >= 16)
                 {
-                    _hotpage++;
+                    _hotPage++;
                 }
                 else
                 {
@@ -300,19 +300,19 @@ namespace Dratevia.Beauty.ViewModels
 
             this.IsLoading = _eliteLoading = true;
 
-            // Featured tab: same flow, using the Elite subtype and _page.
-            var newrlds = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Elite, _page, 16);
+            // Featured tab: same flow, using the Elite subtype and _elitePage.
+            var videos = await _dataService.GetClassificationVideos(Id, ClassificationVideosSubType.Elite, _elitePage, 16);
 
-            if (newrlds != null)
+            if (videos != null)
             {
-                foreach (var video in newrlds)
+                foreach (var video in videos)
                 {
                     Elites.Add(video);
                 }
 
-                if (newrlds.Count() >= 16)
+                if (videos.Count() >= 16)
                 {
-                    _page++;
+                    _elitePage++;
                 }
                 else
                 {

@@ -223,11 +223,11 @@ namespace Dratevia.Beauty.ViewModels
             // never appended twice.
             if (_userLoading) return;
             IsLoading = _userLoading = true;
-            var video = await _dataService.GetUserVideos(UserId, _userPage, 16);
-            if (video != null)
+            var videos = await _dataService.GetUserVideos(UserId, _userPage, 16);
+            if (videos != null)
             {
-                foreach (var item in video) Videos.Add(item);
-                if (video.Count() >= 16)
+                foreach (var item in videos) Videos.Add(item);
+                if (videos.Count() >= 16)
                     _userPage++;
                 else ProfileLoaded = true;
             }
@@ -245,10 +245,10 @@ namespace Dratevia.Beauty.ViewModels
         /// </summary>
         private async void GetRelatedVideos()
         {
-            var video = await _dataService.GetRelatedVideos(Id, 1, 16);
-            if (video != null)
+            var related = await _dataService.GetRelatedVideos(Id, 1, 16);
+            if (related != null)
             {
-                foreach (var item in video) RelatedInfos.Add(item);
+                foreach (var item in related) RelatedInfos.Add(item);
             }
         }
 
@@ -315,7 +315,6 @@ namespace Dratevia.Beauty.ViewModels
             ReplyLoaded = false;
             IsLoading = false;
             Parameter = video;
-            IsLoading = false;
         }
 
         public void DoPlay()

@@ -56,30 +56,26 @@ namespace Dratevia.Beauty.Controls
 
 		private void OnSelectedIndexChanged(int oldIndex, int newIndex)
 		{
-		  // Set while UpdateSelection writes SelectedIndex itself, so that write does not come
-		  // back here and run a second, nested update.
-		  if (this._updatingSelection)
-		        {
-		          return;
-		        }
+			// Set while UpdateSelection writes SelectedIndex itself, so that write does not come
+			// back here and run a second, nested update.
+			if (this._updatingSelection)
+			{
+				return;
+			}
 
-		      ItemCollection items = this.Items;
-		      if (items != null && newIndex >= 0 && newIndex < items.Count)
-		        {
-		         ItemCollection items2 = this.Items;
-		         if (items2 != null)
-		          {
-		              this.UpdateSelection(oldIndex, newIndex, this.SelectedItem, items2[newIndex]);
-		          }
-		      }
-		      else
-		     {
-		        // An index outside the items is undone by writing the old value back. The flag keeps
-		        // that write from coming back here, where with no items it would be undone again.
-		        this._updatingSelection = true;
-		        this.SelectedIndex = oldIndex;
-		        this._updatingSelection = false;
-		      }
+			ItemCollection items = this.Items;
+			if (items != null && newIndex >= 0 && newIndex < items.Count)
+			{
+				this.UpdateSelection(oldIndex, newIndex, this.SelectedItem, items[newIndex]);
+			}
+			else
+			{
+				// An index outside the items is undone by writing the old value back. The flag keeps
+				// that write from coming back here, where with no items it would be undone again.
+				this._updatingSelection = true;
+				this.SelectedIndex = oldIndex;
+				this._updatingSelection = false;
+			}
 		}
 
 		protected override bool IsItemItsOwnContainerOverride(object item)
@@ -95,8 +91,8 @@ namespace Dratevia.Beauty.Controls
 		protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
 		{
 			base.PrepareContainerForItemOverride(element, item);
-			DependencyObject obj2 = element as TabsItem;
-			if ((obj2 != null) && (obj2 != item))
+			DependencyObject container = element as TabsItem;
+			if ((container != null) && (container != item))
 			{
 				Style itemContainerStyle = base.ItemContainerStyle;
 			}

@@ -81,7 +81,7 @@ namespace Dratevia.Beauty
             if (args.PreviousExecutionState != ApplicationExecutionState.Running)
             {
                 DisplayRootView<MainView>();
-            }         
+            }
         }
 
         protected override object GetInstance(Type service, string key)
@@ -107,17 +107,17 @@ namespace Dratevia.Beauty
 
         protected async override void OnResuming(object sender, object e)
         {
-            await UmengAnalytics.StartTrackAsync("YOUR_UMENG_APP_KEY", "Marketplace"); 
+            await UmengAnalytics.StartTrackAsync("YOUR_UMENG_APP_KEY", "Marketplace");
             base.OnResuming(sender, e);
-          }
+        }
 
         protected async override void OnSuspending(object sender, SuspendingEventArgs e)
         {
-          // The deferral holds suspension open until the analytics session has ended; without it
-          // the process could be frozen before the await finishes.
-          var deferral = e.SuspendingOperation.GetDeferral();
-          await UmengAnalytics.EndTrackAsync();
-          deferral.Complete();
+            // The deferral holds suspension open until the analytics session has ended; without it
+            // the process could be frozen before the await finishes.
+            var deferral = e.SuspendingOperation.GetDeferral();
+            await UmengAnalytics.EndTrackAsync();
+            deferral.Complete();
         }
         #endregion
     }
